@@ -39,7 +39,7 @@ public class Spawner : MonoBehaviour
         {
             yield return new WaitForSeconds(spawn_speed);
             // Spawns are skipped while the player hides, but the timer keeps running.
-            if(!Player_control.Is_Hidden){
+            if(spawning && !Player_control.Is_Hidden){
             Instantiate(enemy,new Vector2(transform.position.x, transform.position.y),Quaternion.identity);
             }   
         }
