@@ -11,14 +11,14 @@ public class background_cange : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Hidden during an enemy wave and active between waves.
+        // Hidden during an enemy wave and shown between waves; the object stays active so Update keeps running.
         if(WaveController.enemy_wave)
         {
-            gameObject.SetActive(false);
+            GetComponent<SpriteRenderer>().enabled = false;
         }
         if(!WaveController.enemy_wave)
         {
-            gameObject.SetActive(true);
+            GetComponent<SpriteRenderer>().enabled = true;
         }
     }
 }

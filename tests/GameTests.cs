@@ -287,4 +287,15 @@ public class GameTests
         Program.Play("-");
         Assert.Equal(1, Fill("PowerBar"));
     }
+
+    [Fact]
+    public void BackgroundHidesForAWaveAndComesBack()
+    {
+        Level();
+        Assert.DoesNotContain("hidden", Program.Play("-"));
+        UntilWave(true);
+        Assert.Contains("Background (0.00, 2.00) hidden", Program.Play("-"));
+        UntilWave(false);
+        Assert.DoesNotContain("hidden", Program.Play("-"));
+    }
 }
