@@ -20,17 +20,17 @@ namespace UnityEngine
 
     public struct Vector3
     {
-        public float x, y, z;
-        public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 right => new Vector3(1, 0);
-        public static Vector3 left => new Vector3(-1, 0);
-        public static Vector3 operator *(Vector3 v, float f) => new Vector3(v.x * f, v.y * f, v.z * f);
-        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y);
+        public float x, y;
+        public Vector3(float x, float y) { this.x = x; this.y = y; }
+        public static Vector3 right => new(1, 0);
+        public static Vector3 left => new(-1, 0);
+        public static Vector3 operator *(Vector3 v, float f) => new(v.x * f, v.y * f);
+        public static implicit operator Vector3(Vector2 v) => new(v.x, v.y);
     }
 
     public struct Quaternion
     {
-        public static Quaternion identity => new Quaternion();
+        public static Quaternion identity => new();
     }
 
     public static class Time
@@ -46,7 +46,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random generator = new System.Random();
+        static System.Random generator = new();
         public static int Range(int min, int max) => generator.Next(min, max);
     }
 
@@ -83,7 +83,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public bool activeSelf = true;
         public Transform transform;
-        internal List<Component> parts = new List<Component>();
+        internal List<Component> parts = new();
 
         /// <summary>inScene false makes a prefab: held outside the scene, it never updates or collides.</summary>
         public GameObject(string name, bool inScene = true)
@@ -122,14 +122,12 @@ namespace UnityEngine
         public Vector3 position;
         float yaw;
 
-        // Only the turn about y, the one src/ makes, is kept.
+        // Only the turn about y, the one src/ makes, is kept: at 180 the object's right is world left.
         public void Rotate(float x, float y, float z) => yaw = (yaw + y) % 360;
         public void Translate(Vector3 v)
         {
-            double a = yaw * Math.PI / 180;
-            position.x += (float)(v.x * Math.Cos(a) + v.z * Math.Sin(a));
+            position.x += v.x * (float)Math.Cos(yaw * Math.PI / 180);
             position.y += v.y;
-            position.z += (float)(v.z * Math.Cos(a) - v.x * Math.Sin(a));
         }
     }
 
@@ -151,13 +149,13 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        internal Dictionary<string, bool> flags = new Dictionary<string, bool>();
+        internal Dictionary<string, bool> flags = new();
         public void SetBool(string name, bool value) => flags[name] = value;
         public bool GetBool(string name) => flags.TryGetValue(name, out var value) && value;
         internal override Component Copy(GameObject owner)
         {
             var c = (Animator)base.Copy(owner);
-            c.flags = new Dictionary<string, bool>(flags);
+            c.flags = new(flags);
             return c;
         }
     }
@@ -175,7 +173,7 @@ namespace UnityEngine
 
     public class Collider2D : Component
     {
-        public Vector2 size = new Vector2(1, 1), offset;
+        public Vector2 size = new(1, 1), offset;
         public bool isTrigger;
         internal float X => transform.position.x + offset.x;
         internal float Y => transform.position.y + offset.y;
@@ -191,10 +189,9 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1, mass = 1;
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            float k = (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime) / mass;
+            float k = mode == ForceMode2D.Impulse ? 1 : Time.deltaTime;
             velocity.x += force.x * k;
             velocity.y += force.y * k;
         }
@@ -203,14 +200,14 @@ namespace UnityEngine
     /// <summary>The player loop that Unity runs: the host lays out scenes by name and calls Frame.</summary>
     public static class Engine
     {
-        public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        public static List<GameObject> objects = new List<GameObject>();
+        public static Dictionary<string, Action> scenes = new();
+        public static List<GameObject> objects = new();
         public static string scene, next;
         public static int frame;
-        internal static HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>();
-        internal static HashSet<GameObject> doomed = new HashSet<GameObject>();
-        static List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
-        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>(), overlapping = new HashSet<(Collider2D, Collider2D)>();
+        internal static HashSet<string> held = new(), pressed = new();
+        internal static HashSet<GameObject> doomed = new();
+        static List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new();
+        static HashSet<(Collider2D, Collider2D)> touching = new(), overlapping = new();
 
         public static void Load(string name)
         {
@@ -225,8 +222,8 @@ namespace UnityEngine
         public static void Frame(ICollection<string> keys)
         {
             frame++;
-            pressed = new HashSet<string>(keys.Except(held));
-            held = new HashSet<string>(keys);
+            pressed = new(keys.Except(held));
+            held = new(keys);
             var live = objects.Where(g => g.activeSelf).SelectMany(g => g.parts.OfType<MonoBehaviour>()).ToList();
             foreach (var b in live.Where(b => !b.started))
             {
@@ -266,7 +263,7 @@ namespace UnityEngine
             var boxes = objects.Where(g => g.activeSelf).SelectMany(g => g.parts.OfType<Collider2D>()).ToList();
             foreach (var body in boxes.Select(c => c.GetComponent<Rigidbody2D>()).Where(r => r != null).Distinct())
             {
-                body.velocity.y -= 9.81f * body.gravityScale * Time.deltaTime;
+                body.velocity.y -= 9.81f * Time.deltaTime;
                 body.transform.position.x += body.velocity.x * Time.deltaTime;
                 body.transform.position.y += body.velocity.y * Time.deltaTime;
                 foreach (var a in boxes.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
@@ -287,8 +284,7 @@ namespace UnityEngine
                         }
                     }
             }
-            var nowTouching = new HashSet<(Collider2D, Collider2D)>();
-            var nowOverlapping = new HashSet<(Collider2D, Collider2D)>();
+            HashSet<(Collider2D, Collider2D)> nowTouching = new(), nowOverlapping = new();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
