@@ -37,7 +37,7 @@ public static class Program
     public static string Screen()
     {
         var screen = $"t={Time.time:0.00} {Engine.scene}\n";
-        foreach (var g in Engine.objects.Where(g => g.activeSelf))
+        foreach (var g in Engine.objects)
         {
             screen += $"  {g.name} ({g.transform.position.x:0.00}, {g.transform.position.y:0.00})";
             foreach (var c in g.parts)

@@ -81,7 +81,6 @@ namespace UnityEngine
     public class GameObject : Object
     {
         public string tag = "Untagged";
-        public bool activeSelf = true;
         public Transform transform;
         internal List<Component> parts = new();
 
@@ -93,7 +92,6 @@ namespace UnityEngine
             if (inScene) Engine.objects.Add(this);
         }
 
-        public void SetActive(bool value) => activeSelf = value;
         public T AddComponent<T>() where T : Component, new()
         {
             var c = new T { gameObject = this };
@@ -101,7 +99,7 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() => parts.OfType<T>().FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.Find(g => g.activeSelf && g.tag == tag);
+        public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.Find(g => g.tag == tag);
     }
 
     public class Component : Object
@@ -224,14 +222,13 @@ namespace UnityEngine
             frame++;
             pressed = new(keys.Except(held));
             held = new(keys);
-            var live = objects.Where(g => g.activeSelf).SelectMany(g => g.parts.OfType<MonoBehaviour>()).ToList();
+            var live = objects.SelectMany(g => g.parts.OfType<MonoBehaviour>()).ToList();
             foreach (var b in live.Where(b => !b.started))
             {
                 b.started = true;
                 b.Send("Start");
             }
-            foreach (var b in live)
-                if (b.gameObject.activeSelf) b.Send("Update");
+            foreach (var b in live) b.Send("Update");
             foreach (var r in routines.Where(r => r.due <= Time.time + 1e-4f).ToList())
             {
                 routines.Remove(r);
@@ -260,7 +257,7 @@ namespace UnityEngine
 
         static void Physics()
         {
-            var boxes = objects.Where(g => g.activeSelf).SelectMany(g => g.parts.OfType<Collider2D>()).ToList();
+            var boxes = objects.SelectMany(g => g.parts.OfType<Collider2D>()).ToList();
             foreach (var body in boxes.Select(c => c.GetComponent<Rigidbody2D>()).Where(r => r != null).Distinct())
             {
                 body.velocity.y -= 9.81f * Time.deltaTime;
