@@ -18,8 +18,7 @@ public class Spawner : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        bool you = true;
-        if(WaveController.enemy_wave == you && !spawning)
+        if(WaveController.enemy_wave && !spawning)
         {
         // The first enemy appears at once; the coroutine adds one every spawn_speed seconds while
         // spawning stays true.

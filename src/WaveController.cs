@@ -16,7 +16,6 @@ public class WaveController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        bool you = true;
         // The bar drains at wavetime per second between waves, e.g. 0.1 empties it in 10 s; the
         // wave then refills at enemytime until 1.
         if(!enemy_wave){
@@ -28,7 +27,7 @@ public class WaveController : MonoBehaviour
         if(enemy_wave){
             PowerBar.fillAmount += enemytime * Time.deltaTime;
         }
-        if(enemy_wave == you && PowerBar.fillAmount >= 1){
+        if(enemy_wave && PowerBar.fillAmount >= 1){
             enemy_wave = false;
         }
 
